@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WeaponMagazine : MonoBehaviour
+{
+    public int CurrentAmmo;
+}
