@@ -45,13 +45,20 @@ namespace UnityEngine
         {
             this.name = name;
             transform = Add(new Transform());
+            Engine.objects.Add(this);
         }
+
+        /// <summary>
+        /// The newest live object of that name, or null.
+        /// </summary>
+        public static GameObject Find(string name) => Engine.objects.LastOrDefault(g => g && g.name == name);
 
         public T AddComponent<T>() where T : Component, new() => Add(new T());
 
         internal T Add<T>(T c) where T : Component
         {
             c.gameObject = this;
+            c.name = name;
             components.Add(c);
             if (c is MonoBehaviour m)
             {
@@ -247,6 +254,7 @@ namespace UnityEngine
 
     public static class Engine
     {
+        internal static readonly List<GameObject> objects = new();
         internal static readonly List<MonoBehaviour> behaviours = new();
         internal static readonly List<Routine> routines = new();
         internal static readonly List<(Object obj, float time)> destroys = new();
