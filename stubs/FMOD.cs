@@ -45,10 +45,7 @@ namespace FMODUnity
             Instances.Add(instance);
             return instance;
         }
-    }
 
-    public static class Vector3Extensions
-    {
         public static ATTRIBUTES_3D To3DAttributes(this Vector3 position) => new() { position = position };
     }
 }

@@ -2,23 +2,22 @@
 // ragdolled. No pose is solved.
 using UnityEngine;
 
-namespace RootMotion.FinalIK
+namespace RootMotion.FinalIK;
+
+public class IKSolverAim
 {
-    public class IKSolverAim
-    {
-        public Transform target;
-    }
+    public Transform target;
+}
 
-    public class AimIK : MonoBehaviour
-    {
-        public readonly IKSolverAim solver = new();
-    }
+public class AimIK : MonoBehaviour
+{
+    public readonly IKSolverAim solver = new();
+}
 
-    public class RagdollUtility : MonoBehaviour
-    {
-        public bool Ragdolled { get; private set; }
+public class RagdollUtility : MonoBehaviour
+{
+    public bool Ragdolled { get; private set; }
 
-        public void EnableRagdoll() => Ragdolled = true;
-        public void DisableRagdoll() => Ragdolled = false;
-    }
+    public void EnableRagdoll() => Ragdolled = true;
+    public void DisableRagdoll() => Ragdolled = false;
 }

@@ -1,10 +1,9 @@
 // Stand-in for TextMeshPro (TMPro): a text component that keeps its text; nothing is drawn.
 using UnityEngine;
 
-namespace TMPro
+namespace TMPro;
+
+public class TMP_Text : Component
 {
-    public class TMP_Text : Component
-    {
-        public string text;
-    }
+    public string text;
 }
