@@ -104,12 +104,16 @@ public class JobTests
         Assert.Null(text.text);
         Engine.Step(0.3f);
         Assert.Equal("FPS: 5", text.text);
+        for (var i = 0; i < 4; i++)
+            Engine.Step(0.3f);
+        Assert.Equal("FPS: 4", text.text);
     }
 
     [Fact]
     public void ParazitAimsAndFiresAtTheStrikeThenWaitsForItsCooldown()
     {
-        var (player, _, aimPoint) = Player(1.8f);
+        var (player, _, _) = Player(1.8f);
+        player.transform.position = new Vector3(0, 0, 10);
         var attack = Animator.StringToHash("Attack");
         var (parazit, animator, gun) = Parazit();
 
@@ -119,7 +123,7 @@ public class JobTests
         Assert.Equal(Status.Running, parazit.Attack(player.gameObject, true));
         Assert.Equal(new[] { attack }, animator.Triggers);
         parazit.AnimAttackCallback();
-        Assert.Equal((aimPoint.position - gun.transform.position).normalized, gun.transform.forward);
+        Assert.Equal((player.GetTarget().position - gun.transform.position).normalized, gun.transform.forward);
         Assert.Equal(4, gun.Magazine.CurrentAmmo);
         Engine.Step(0.1f);
         Assert.Equal(Status.Success, parazit.Attack(player.gameObject, true));
