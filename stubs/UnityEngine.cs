@@ -287,8 +287,9 @@ public static class Engine
     public static void Set(Object target, string field, object value)
     {
         var type = target.GetType();
-        while (type.GetField(field, Members) == null)
+        FieldInfo info;
+        while ((info = type.GetField(field, Members)) == null)
             type = type.BaseType ?? throw new MissingFieldException(target.GetType().Name, field);
-        type.GetField(field, Members).SetValue(target, value);
+        info.SetValue(target, value);
     }
 }
