@@ -25,5 +25,6 @@ public class AudioDropRigidBody : MonoBehaviour
         instance.set3DAttributes(contact.To3DAttributes());
         instance.setVolume(value);
         instance.start();
+        instance.release();
     }
 }

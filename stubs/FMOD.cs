@@ -1,5 +1,5 @@
 // Stand-in for FMOD and its Unity integration (FMOD, FMOD.Studio, FMODUnity): no sound is played;
-// every event instance that is created is kept, with its path, 3D position, volume and start.
+// every event instance that is created is kept, with its path, 3D position, volume, start and release.
 using System.Collections.Generic;
 using FMOD;
 using FMOD.Studio;
@@ -20,11 +20,12 @@ namespace FMOD.Studio
         public string Path;
         public ATTRIBUTES_3D Attributes;
         public float Volume = 1;
-        public bool Started;
+        public bool Started, Released;
 
         public void set3DAttributes(ATTRIBUTES_3D attributes) => Attributes = attributes;
         public void setVolume(float volume) => Volume = volume;
         public void start() => Started = true;
+        public void release() => Released = true;
     }
 }
 

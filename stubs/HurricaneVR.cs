@@ -22,6 +22,7 @@ namespace HurricaneVR.Framework.Core.Utils
             var instance = RuntimeManager.CreateInstance(clip);
             instance.set3DAttributes(position.To3DAttributes());
             instance.start();
+            instance.release();
         }
     }
 }

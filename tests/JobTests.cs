@@ -23,7 +23,7 @@ public class JobTests
 
         var played = RuntimeManager.Instances.Where(i => i.Path == "impact").ToList();
         Assert.Equal(new[] { 1f, 0.25f }, played.Select(i => i.Volume));
-        Assert.All(played, i => Assert.True(i.Started && i.Attributes.position.Equals(new Vector3(1, 2, 3))));
+        Assert.All(played, i => Assert.True(i.Started && i.Released && i.Attributes.position.Equals(new Vector3(1, 2, 3))));
     }
 
     [Fact]
