@@ -10,10 +10,10 @@ public class AudioDropRigidBody : MonoBehaviour
 
     void OnCollisionEnter(Collision other)
     {
-        var relativeVelocity = other.relativeVelocity.sqrMagnitude;
+        var sqrSpeed = other.relativeVelocity.sqrMagnitude;
         var threshold = 25.0f;
         // Squared speed scaled against 25, so an impact of 5 m/s or faster plays at full volume.
-        var value = Mathf.Clamp01(relativeVelocity / threshold);
+        var value = Mathf.Clamp01(sqrSpeed / threshold);
 
         // Below 0.01, roughly 0.5 m/s, no sound is created.
         if (value < 0.01f) return;
