@@ -2,7 +2,6 @@ using FMOD;
 using FMOD.Studio;
 using FMODUnity;
 using UnityEngine;
-using Rigidbody = UnityEngine.Rigidbody;
 
 public class AudioDropRigidBody : MonoBehaviour
 {
