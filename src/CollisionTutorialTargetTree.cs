@@ -18,7 +18,7 @@ public class CollisionTutorialTargetTree : MonoBehaviour
     /// </summary>
     public void OnHit(RaycastHit hit)
     {
-        var currentTree = (Graph)treeOwner.behaviour;
+        var currentTree = treeOwner.behaviour;
         var variables = currentTree.blackboard.variables;
 
         // The blackboard must hold a bool under this name, or the cast throws.
